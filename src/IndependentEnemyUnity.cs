@@ -111,8 +111,8 @@ public class IndependentEnemyUnity : MonoBehaviour
 
 	void healthManager(float _decrementedHealth)
 	{
-		// Health of exactly zero still counts as alive, and only a negative value triggers death.
-		if(_decrementedHealth >= 0)
+		// Health above zero stays alive; zero or below triggers death.
+		if(_decrementedHealth > 0)
 		{
 			// Bar width is the remaining fraction, so 75 of 100 health gives an x scale of 0.75.
 			_healthBar.localScale = new Vector3(_decrementedHealth / _maxHealth, 1, 1);	

@@ -12,7 +12,7 @@ public class Splash : MonoBehaviour {
 
     public void OnLoadMainMenu()
     {
-        // The scene is loaded by name; "Main Menu" must be in the build settings.
-        Application.LoadLevel("Main Menu");
+        // The scene is loaded by name; "MainMenu" must be in the build settings.
+        Application.LoadLevel("MainMenu");
     }
 }
