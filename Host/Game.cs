@@ -50,10 +50,18 @@ public static class Game
         {
             return;
         }
-        string complaint = Do(words[0], words.Skip(1).ToArray());
-        if (complaint != null)
+        try
         {
-            Engine.Report(complaint);
+            string complaint = Do(words[0], words.Skip(1).ToArray());
+            if (complaint != null)
+            {
+                Engine.Report(complaint);
+            }
+        }
+        catch (Exception e)
+        {
+            // As in Unity's console: a script's exception is reported and the game goes on.
+            Engine.Report("error: " + e.Message);
         }
         Engine.Frame();
     }
@@ -133,6 +141,11 @@ public static class Game
                 {
                     return "usage: " + command + " NAME TAG";
                 }
+                var player = GameObject.FindGameObjectWithTag("Player");
+                if (command == "enter" && player == null)
+                {
+                    return "no player here";
+                }
                 switch (command)
                 {
                     case "hit":
@@ -142,7 +155,7 @@ public static class Game
                         target.SendMessage("OnCollisionEnter", new Collision { gameObject = Tagged(args[1]) });
                         break;
                     case "enter":
-                        target.SendMessage("OnTriggerEnter", GameObject.FindGameObjectWithTag("Player").GetComponent<Collider>());
+                        target.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
                         break;
                     default:
                         target.SendMessage(command == "seen" ? "OnBecameVisible" : "OnBecameInvisible");

@@ -48,13 +48,14 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        // Unity's ==: equal within 1e-5.
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).n.LengthSquared() < 1e-10f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         internal N.Vector3 n => new N.Vector3(x, y, z);
         internal static Vector3 From(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
 
-        public override bool Equals(object other) => other is Vector3 v && this == v;
+        public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
         public override int GetHashCode() => n.GetHashCode();
         public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
