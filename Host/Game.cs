@@ -69,7 +69,6 @@ public static class Game
     private static string Do(string command, string[] args)
     {
         string name = args.FirstOrDefault() ?? "";
-        var target = GameObject.Find(name);
         if (InterstitialAd.onScreen.Count > 0 && (command == "click" || command == "key" || command == "drag"))
         {
             return "an ad covers the screen: close it first";
@@ -133,6 +132,7 @@ public static class Game
             case "enter":
             case "seen":
             case "unseen":
+                var target = GameObject.Find(name);
                 if (target == null)
                 {
                     return "no active object " + name;
