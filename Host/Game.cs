@@ -220,6 +220,19 @@ public static class Game
         {
             line.Append(" sprite " + image.sprite.name);
         }
+        var particles = g.GetComponent<ParticleSystem>();
+        if (particles != null && (particles.isPlaying || particles.particleCount > 0))
+        {
+            line.Append(" (particles" + (particles.isPlaying ? " playing, " : ", ") + particles.particleCount + " held)");
+        }
+        foreach (var sound in g.components.OfType<AudioSource>().Where(a => a.isPlaying))
+        {
+            line.Append(" (sound " + sound.clip?.name + ")");
+        }
+        if (g.GetComponent<Renderer>()?.material.colour is Color colour)
+        {
+            line.Append($" colour ({colour.r}, {colour.g}, {colour.b})");
+        }
         if (g.transform.position != Vector3.zero)
         {
             line.Append(" at " + g.transform.position);

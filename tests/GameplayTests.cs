@@ -6,7 +6,7 @@ using Xunit;
 
 public class GameplayTests : Session
 {
-    private static void Fire(int shots)
+    private void Fire(int shots)
     {
         for (int i = 0; i < shots; i++)
         {
@@ -14,7 +14,7 @@ public class GameplayTests : Session
         }
     }
 
-    private static void KillAll(int units)
+    private void KillAll(int units)
     {
         for (int i = 1; i <= units; i++)
         {
@@ -23,6 +23,15 @@ public class GameplayTests : Session
     }
 
     private static float Bar(string unit) => Find(unit).transform.GetChild(0).GetChild(0).localScale.x;
+
+    /// <summary>
+    /// Where the Main Camera stands when it orbits the turned pivot.
+    /// </summary>
+    private static Vector3 CameraSpot()
+    {
+        var rig = GameObject.Find("Camera Rotation Point").transform;
+        return rig.position + rig.rotation * new Vector3(0f, 5f, -20f);
+    }
 
     [Fact]
     public void LevelTenLoadsItsObjectiveHelicopterAndPrefabWithoutNextFrozen()
@@ -68,6 +77,7 @@ public class GameplayTests : Session
         Run("click Pause", "close", "click Restart");
         Assert.Equal(2, said.Count(line => line == "scene loaded: Gameplay"));
         Assert.True(Active("ObjectiveDialog"));
+        Assert.Equal("Kill : 0 / 2", Label("KillCount"));
     }
 
     [Fact]
@@ -132,11 +142,14 @@ public class GameplayTests : Session
     public void GunsFireWithTheirSoundAndMissilesAlternateUntilNoneAreLeft()
     {
         ToLevel(1, ads: false);
-        Run("click StartGame", "click Shoot");
-        var weaponSound = Find("Gamemanager").components.OfType<AudioSource>().Single(a => a.loop);
-        Assert.True(Particles("Gun1").isPlaying && Particles("Gun2").isPlaying && weaponSound.isPlaying);
-        Run("click StopShooting");
-        Assert.False(Particles("Gun1").isPlaying || Particles("Gun2").isPlaying || weaponSound.isPlaying);
+        Run("click StartGame", "click Shoot", "show");
+        Assert.Contains("sound: Shooting", said);
+        Assert.Contains("  Gamemanager [Gamemanager] (sound Shooting)", said);
+        Assert.Contains("      Gun1 [Gun Muzzle] (particles playing, 0 held)", said);
+        Assert.Contains("      Gun2 [Gun Muzzle] (particles playing, 0 held)", said);
+        said.Clear();
+        Run("click StopShooting", "show");
+        Assert.DoesNotContain(said, line => line.Contains("playing") || line.Contains("(sound"));
         Run("click Missile");
         Assert.Equal((1, 0), (Particles("SmallMissile1").particleCount, Particles("SmallMissile2").particleCount));
         Assert.Equal("4", Label("MissileCount"));
@@ -149,7 +162,9 @@ public class GameplayTests : Session
     public void HitsWearUnitsDownAndAUnitDiesOnceAtZeroHealth()
     {
         ToLevel(1, ads: false);
-        Run("click StartGame", "hit Unit2 Bullet");
+        Run("click StartGame", "enter Unit1");
+        Assert.True(Particles("EnemyGun1").isPlaying && Particles("EnemyGun2").isPlaying);
+        Run("click Pause", "click Restart", "click StartGame", "hit Unit2 Bullet");
         Assert.Equal(0.95f, Bar("Unit2"), 3);
         Assert.True(Particles("EnemyGun1").isPlaying);
         Particles("EnemyGun1").Stop();
@@ -171,11 +186,11 @@ public class GameplayTests : Session
     public void SeenUnitsAreTargetedOnceAndTheirHealthBarFacesTheCamera()
     {
         ToLevel(1, ads: false);
-        Run("click StartGame", "seen Unit1", "seen Unit1");
+        Run("click StartGame", "drag 3000 900", "wait 1", "seen Unit1", "seen Unit1");
         var unit = GameObject.Find("Unit1");
         Assert.Same(unit.transform, Targeting._renderedTargets.Single().Value);
         var bar = unit.transform.GetChild(0);
-        var toCamera = GameObject.Find("Main Camera").transform.position - bar.position;
+        var toCamera = CameraSpot() - bar.position;
         float length = MathF.Sqrt(toCamera.x * toCamera.x + toCamera.y * toCamera.y + toCamera.z * toCamera.z);
         Assert.Equal(toCamera.z / length, bar.forward.z, 3);
         Assert.Equal(toCamera.x / length, bar.forward.x, 3);
@@ -194,7 +209,14 @@ public class GameplayTests : Session
         Assert.InRange(near.y, 49.5f, 50.5f);
         Assert.Equal(100f, map.GetChild(1).localPosition.y);
         Run("drag 100 0", "wait 3");
-        Assert.True(map.GetChild(0).localPosition.x < -20f);
+        // Unit1 lies 20 left and 100 ahead of the pivot; the map turns it by the pivot's heading.
+        var heading = GameObject.Find("Camera Rotation Point").transform.forward;
+        float turn = MathF.Atan2(heading.x, heading.z), sin = MathF.Sin(turn), cos = MathF.Cos(turn);
+        float x = 0.5f * (-20f * cos - 100f * sin), y = 0.5f * (-20f * sin + 100f * cos);
+        var blip = map.GetChild(0).localPosition;
+        Assert.True(blip.x < -20f);
+        Assert.InRange(blip.x, x - 0.5f, x + 0.5f);
+        Assert.InRange(blip.y, y - 0.5f, y + 0.5f);
     }
 
     [Fact]
@@ -205,6 +227,9 @@ public class GameplayTests : Session
         var rig = GameObject.Find("Camera Rotation Point").transform;
         Assert.True(rig.forward.x > 0.01f);
         Run("drag 10000 -10000", "wait 5");
+        var camera = GameObject.Find("Main Camera").transform.position;
+        Assert.Equal(0f, (camera - CameraSpot()).x, 3);
+        Assert.Equal(0f, (camera - CameraSpot()).z, 3);
         Assert.Equal(MathF.Sin(60f * Mathf.Deg2Rad), rig.forward.x / MathF.Cos(MathF.Asin(rig.forward.y)), 2);
         Assert.Equal(MathF.Sin(20f * Mathf.Deg2Rad), rig.forward.y, 2);
     }

@@ -28,8 +28,9 @@ public class MenuTests : Session
     {
         Run("click HideBanner1", "click HideBanner4");
         Assert.Equal(new[] { AdPosition.TopRight, AdPosition.BottomLeft }, Banners);
-        Run("click ShowBanner1", "click Heyzap", "click Splash", "wait 0.1");
+        Run("click ShowBanner1");
         Assert.Contains(AdPosition.TopLeft, Banners);
+        Run("click Heyzap", "click Splash", "wait 0.1");
         Assert.Contains("ad: Heyzap interstitial not fetched", said);
         Assert.Equal(2, said.Count(line => line == "scene loaded: Splash"));
         Assert.Single(Engine.Objects, g => g.GetComponent<AdsManager>() != null);

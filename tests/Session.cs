@@ -23,19 +23,23 @@ public abstract class Session
         Game.Start();
     }
 
-    protected static void Run(params string[] commands)
+    /// <summary>
+    /// Plays the commands; a script's exception that the host reports fails the test.
+    /// </summary>
+    protected void Run(params string[] commands)
     {
         foreach (var command in commands)
         {
             Game.Run(command);
         }
+        Assert.DoesNotContain(said, line => line.StartsWith("error:"));
     }
 
     /// <summary>
     /// The main menu, after the splash and its ad; without ads, both interstitials fail to load from
     /// here on, so every action takes its direct path.
     /// </summary>
-    protected static void Menu(bool ads = true)
+    protected void Menu(bool ads = true)
     {
         Run("wait 7", "close");
         if (!ads)
@@ -49,7 +53,7 @@ public abstract class Session
     /// <summary>
     /// A level chosen through the menu, behind its objective dialog, each ad on the way closed.
     /// </summary>
-    protected static void ToLevel(int level, bool ads)
+    protected void ToLevel(int level, bool ads)
     {
         if (PlayerPrefs.GetInt("UnlockedLevels") < level)
         {

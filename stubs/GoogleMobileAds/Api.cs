@@ -39,20 +39,15 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
-        Bottom,
         TopLeft,
         TopRight,
         BottomLeft,
-        BottomRight,
-        Center
+        BottomRight
     }
 
     public enum Gender
     {
-        Unknown,
-        Male,
-        Female
+        Male
     }
 
     public class AdSize

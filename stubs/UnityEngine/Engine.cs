@@ -7,6 +7,7 @@ using System.Reflection;
 using UnityEngine.SceneManagement;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Host")]
 
 namespace UnityEngine
 {
@@ -58,9 +59,21 @@ namespace UnityEngine
         {
             Time.deltaTime = step * Time.timeScale;
             Time.time += Time.deltaTime;
+            Run(timers: true);
+            Input.pressed = null;
+            if (_next >= 0)
+            {
+                Load(_next);
+                // The frame that loads a scene also runs the new scene's first frame.
+                Run(timers: false);
+            }
+        }
+
+        private static void Run(bool timers)
+        {
             StartPending();
             Each("Update");
-            foreach (var timer in _timers.Where(t => t.due <= Time.time).OrderBy(t => t.due).ToList())
+            foreach (var timer in timers ? _timers.Where(t => t.due <= Time.time).OrderBy(t => t.due).ToList() : new())
             {
                 if (_timers.Remove(timer))
                 {
@@ -73,11 +86,6 @@ namespace UnityEngine
                 Kill(g);
             }
             _doomed.Clear();
-            Input.pressed = null;
-            if (_next >= 0)
-            {
-                Load(_next);
-            }
         }
 
         /// <summary>
@@ -120,8 +128,6 @@ namespace UnityEngine
             _scenes[index].build();
             _building = false;
             Refresh(objects.ToArray());
-            // The new scene starts before it is first seen.
-            StartPending();
         }
 
         internal static void RequestLoad(int index)
@@ -398,7 +404,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape
     }
 

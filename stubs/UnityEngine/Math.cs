@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
         public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
-
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
     }
 
     public struct Vector3
@@ -104,6 +102,16 @@ namespace UnityEngine
         {
             return Vector3.From(N.Vector3.Transform(point.n, rotation.n));
         }
+
+        /// <summary>
+        /// Unity's order: local first, then parent.
+        /// </summary>
+        internal static Quaternion Combine(Quaternion parent, Quaternion local)
+        {
+            return new Quaternion(N.Quaternion.Concatenate(local.n, parent.n));
+        }
+
+        internal Quaternion inverse => new Quaternion(N.Quaternion.Inverse(n));
     }
 
     public struct Rect

@@ -128,7 +128,6 @@ namespace UnityEngine
         internal override bool destroyed => go.gone;
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>()
         {
@@ -167,19 +166,25 @@ namespace UnityEngine
         }
     }
 
-    // Positions add up along the parents; rotations and scales stay each object's own.
+    // A child turns and moves with its parent; scales stay each object's own.
     public class Transform : Component
     {
         private Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion rotation = Quaternion.identity;
+        private Quaternion _localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
         public Vector3 position
         {
-            get => (_parent == null ? Vector3.zero : _parent.position) + localPosition;
-            set => localPosition = value - (_parent == null ? Vector3.zero : _parent.position);
+            get => _parent == null ? localPosition : _parent.position + _parent.rotation * localPosition;
+            set => localPosition = _parent == null ? value : _parent.rotation.inverse * (value - _parent.position);
+        }
+
+        public Quaternion rotation
+        {
+            get => _parent == null ? _localRotation : Quaternion.Combine(_parent.rotation, _localRotation);
+            set => _localRotation = _parent == null ? value : Quaternion.Combine(_parent.rotation.inverse, value);
         }
 
         public Transform parent

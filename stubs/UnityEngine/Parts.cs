@@ -38,6 +38,7 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
+            Engine.Report("sound: " + clip?.name);
         }
 
         public void Stop()
@@ -48,6 +49,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip)
         {
             oneShot = clip;
+            Engine.Report("sound: " + clip?.name);
         }
     }
 
@@ -92,7 +94,16 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
+        /// <summary>
+        /// The colour a script set, if any.
+        /// </summary>
+        internal Color? colour;
+
+        public Color color
+        {
+            get => colour ?? Color.white;
+            set => colour = value;
+        }
     }
 
     public class Renderer : Component
