@@ -30,7 +30,7 @@ public class GameplayTests : Session
     private static Vector3 CameraSpot()
     {
         var rig = GameObject.Find("Camera Rotation Point").transform;
-        return rig.position + rig.rotation * new Vector3(0f, 5f, -20f);
+        return rig.position + rig.rotation * GameObject.Find("Main Camera").transform.localPosition;
     }
 
     [Fact]
