@@ -106,6 +106,7 @@ public class MainMenuManager : MonoBehaviour
         showHelicopterINFO();
         setDefaultVariables();
         setSoundDefaults();
+        getLockedLevels();
     }
 
     private int HelicopterIndex;
