@@ -141,11 +141,6 @@ public static class Game
                 {
                     return "usage: " + command + " NAME TAG";
                 }
-                var player = GameObject.FindGameObjectWithTag("Player");
-                if (command == "enter" && player == null)
-                {
-                    return "no player here";
-                }
                 switch (command)
                 {
                     case "hit":
@@ -155,6 +150,11 @@ public static class Game
                         target.SendMessage("OnCollisionEnter", new Collision { gameObject = Tagged(args[1]) });
                         break;
                     case "enter":
+                        var player = GameObject.FindGameObjectWithTag("Player");
+                        if (player == null)
+                        {
+                            return "no player here";
+                        }
                         target.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
                         break;
                     default:
