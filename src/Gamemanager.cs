@@ -382,7 +382,7 @@ public class Gamemanager : MonoBehaviour
 
         if (CentralMind._localCount != oldenemycount)
         {
-            enemycount.text = "Kill : " + ((CentralMind._localCount.ToString()+" / "+ killcount.ToString()).ToString());
+            enemycount.text = "Kill : " + CentralMind._localCount.ToString() + " / " + killcount.ToString();
             oldenemycount = CentralMind._localCount;
         }
 
